@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class NewGameButton : MonoBehaviour
+{
+    public void NewGame()
+    {
+        // Deletes the save file so the next load finds nothing.
+        SaveSystem.DeleteData();
+    }
+}
