@@ -24,8 +24,7 @@ public class ScalePulser : MonoBehaviour
         }
         while (pulserTransform.localScale.x > minScale)
         {
-            // Shrinking also uses pulseOutSpeed, so pulseBackSpeed has no effect here.
-            pulserTransform.localScale -= new Vector3(pulseOutSpeed, pulseOutSpeed, pulseOutSpeed) * Time.deltaTime;
+            pulserTransform.localScale -= new Vector3(pulseBackSpeed, pulseBackSpeed, pulseBackSpeed) * Time.deltaTime;
             yield return new WaitForEndOfFrame();
         }
         StartCoroutine(Pulse());
