@@ -112,6 +112,8 @@ public class JobTests
         Assert.Equal(0.2f, Get<CircleCollider2D>("Hand1").radius);
         Assert.Same(Example.Find("Block").transform, Player.parent);
         Assert.True(Get<HitSlider>("HitSlider").aiming);
+        Run("Fire1");
+        Assert.False(hand1.grabbing || hand1.grabFixedJoint.enabled);
     }
 
     [Fact]
