@@ -156,7 +156,7 @@ public class Launcher : MonoBehaviour
             Debug.Log("Radius = " + radius);
             float angleToAnchor = Mathf.Atan2(h.transform.position.y - wall.GetComponent<Transform>().position.y, h.transform.position.x - wall.GetComponent<Transform>().position.x);
             Debug.Log("Angle = " + (angleToAnchor * Mathf.Rad2Deg));
-            Debug.Log("Block angle = " + (wall.transform.eulerAngles.z * Mathf.Rad2Deg));
+            Debug.Log("Block angle = " + wall.transform.eulerAngles.z);
             // Same world-to-local anchor conversion as in Latch, so the hinge pins the exact
             // contact point even on a rotated block.
             grabbingHand.grabJoint.connectedAnchor = new Vector2(radius * Mathf.Cos(angleToAnchor - wall.transform.eulerAngles.z * (Mathf.PI/ 180f)), radius * Mathf.Sin(angleToAnchor - wall.transform.eulerAngles.z * (Mathf.PI/180f)));

@@ -30,8 +30,7 @@ public class StoryDialogueManager : MonoBehaviour
 
     private void Update()
     {
-        // Fire1 skips the whole dialogue at any time; pressing it again starts another fade and
-        // scene load.
+        // Fire1 skips the whole dialogue until its ending starts.
         Skip();
     }
 
@@ -39,6 +38,7 @@ public class StoryDialogueManager : MonoBehaviour
     {
         if (Input.GetButtonDown("Fire1"))
         {
+            StopAllCoroutines();
             StartCoroutine(EndStoryDialogue());
         }
     }
@@ -82,6 +82,7 @@ public class StoryDialogueManager : MonoBehaviour
 
     IEnumerator EndStoryDialogue()
     {
+        enabled = false;
         // Fades the text to black over 2 seconds, matching the wait that follows.
         DisplayText.CrossFadeColor(Color.black, 2, false, false);
         yield return new WaitForSeconds(2);

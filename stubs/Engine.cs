@@ -123,7 +123,12 @@ namespace UnityEngine
     {
         public void StartCoroutine(IEnumerator routine)
         {
-            Host.Step(routine);
+            Host.Step(routine, this);
+        }
+
+        public void StopAllCoroutines()
+        {
+            Host.Stop(this);
         }
     }
 
@@ -217,7 +222,7 @@ namespace UnityEngine
         internal static string pendingScene;
         static int frameCount;
         static readonly HashSet<MonoBehaviour> started = new HashSet<MonoBehaviour>();
-        static readonly List<(IEnumerator routine, int frame, float wakeTime)> routines = new List<(IEnumerator, int, float)>();
+        static readonly List<(IEnumerator routine, MonoBehaviour owner, int frame, float wakeTime)> routines = new List<(IEnumerator, MonoBehaviour, int, float)>();
         static readonly List<(GameObject, GameObject)> contacts = new List<(GameObject, GameObject)>();
 
         public static void Load(string scene)
@@ -257,7 +262,7 @@ namespace UnityEngine
             }
             var due = routines.Where(r => r.frame < frameCount && Time.time >= r.wakeTime - 0.0001f).ToList();
             routines.RemoveAll(due.Contains);
-            due.ForEach(r => Step(r.routine));
+            due.ForEach(r => Step(r.routine, r.owner));
             if (pendingScene != null)
             {
                 Load(pendingScene);
@@ -330,14 +335,19 @@ namespace UnityEngine
             return method != null;
         }
 
-        internal static void Step(IEnumerator routine)
+        internal static void Stop(MonoBehaviour owner)
+        {
+            routines.RemoveAll(r => r.owner == owner);
+        }
+
+        internal static void Step(IEnumerator routine, MonoBehaviour owner)
         {
             bool running = false;
             Guard(() => running = routine.MoveNext());
             if (running)
             {
                 WaitForSeconds wait = routine.Current as WaitForSeconds;
-                routines.Add((routine, frameCount, wait == null ? 0f : Time.time + wait.seconds));
+                routines.Add((routine, owner, frameCount, wait == null ? 0f : Time.time + wait.seconds));
             }
         }
 
