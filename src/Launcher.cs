@@ -357,15 +357,15 @@ public class Launcher : MonoBehaviour
         float breakThreshold = 1.5f;
         if (grabbing)
         {
-            if(Vector2.Distance(transform.position, (Vector2)realHand.transform.position) > breakThreshold)
+            if(Vector2.Distance(transform.position, realHand.transform.position) > breakThreshold)
             {
                 Ungrab(hand);
-                Debug.Log("hand is to far and will break. Distance = " + Vector2.Distance(transform.position, (Vector2)realHand.transform.position));
+                Debug.Log("hand is to far and will break. Distance = " + Vector2.Distance(transform.position, realHand.transform.position));
             }
-            if (Vector2.Distance(transform.position, (Vector2)realHand1.transform.position) > breakThreshold)
+            if (Vector2.Distance(transform.position, realHand1.transform.position) > breakThreshold)
             {
                 Ungrab(hand1);
-                Debug.Log("hand1 is to far and will break. Distance = " + Vector2.Distance(transform.position, (Vector2)realHand1.transform.position));
+                Debug.Log("hand1 is to far and will break. Distance = " + Vector2.Distance(transform.position, realHand1.transform.position));
             }
         }
     }
