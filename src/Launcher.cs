@@ -85,7 +85,7 @@ public class Launcher : MonoBehaviour
             angleToAnchor = Mathf.Atan2(realHand.transform.position.y
             - grabbedRB.GetComponent<Transform>().position.y, realHand.transform.position.x
             - grabbedRB.GetComponent<Transform>().position.x);
-            hand.grabFixedJoint.connectedAnchor = new Vector2(radius * Mathf.Cos(angleToAnchor - grabbedRB.transform.eulerAngles.z * (Mathf.PI / 180f)), radius * Mathf.Sin(angleToAnchor - grabbedRB.transform.eulerAngles.z * (Mathf.PI / 180f)));
+            hand.grabFixedJoint.connectedAnchor = new Vector2(radius * Mathf.Cos(angleToAnchor - grabbedRB.transform.eulerAngles.z * Mathf.Deg2Rad), radius * Mathf.Sin(angleToAnchor - grabbedRB.transform.eulerAngles.z * Mathf.Deg2Rad));
             hand.grabFixedJoint.enabled = true;
 
             hand1.grabRadius = latchedGrabRadius;
@@ -96,17 +96,17 @@ public class Launcher : MonoBehaviour
             angleToAnchor = Mathf.Atan2(realHand1.transform.position.y
             - grabbedRB.GetComponent<Transform>().position.y, realHand1.transform.position.x
             - grabbedRB.GetComponent<Transform>().position.x);
-            hand1.grabFixedJoint.connectedAnchor = new Vector2(radius * Mathf.Cos(angleToAnchor - grabbedRB.transform.eulerAngles.z * (Mathf.PI / 180f)), radius * Mathf.Sin(angleToAnchor - grabbedRB.transform.eulerAngles.z * (Mathf.PI / 180f)));
+            hand1.grabFixedJoint.connectedAnchor = new Vector2(radius * Mathf.Cos(angleToAnchor - grabbedRB.transform.eulerAngles.z * Mathf.Deg2Rad), radius * Mathf.Sin(angleToAnchor - grabbedRB.transform.eulerAngles.z * Mathf.Deg2Rad));
             hand1.grabFixedJoint.enabled = true;
 
             // The hinge grab joints are cleared so that only the fixed joints hold the latched
             // hands.
             hand.grabJoint.enabled = false;
             hand.grabJoint.connectedBody = null;
-            hand.grabJoint.connectedAnchor = new Vector2(0, 0);
+            hand.grabJoint.connectedAnchor = Vector2.zero;
             hand1.grabJoint.enabled = false;
             hand1.grabJoint.connectedBody = null;
-            hand1.grabJoint.connectedAnchor = new Vector2(0, 0);
+            hand1.grabJoint.connectedAnchor = Vector2.zero;
             // Parenting to the second hand's wall makes the player move with that block; an ungrab
             // unparents it.
             player.transform.parent = grabbedRB.transform;
@@ -159,7 +159,7 @@ public class Launcher : MonoBehaviour
             Debug.Log("Block angle = " + wall.transform.eulerAngles.z);
             // Same world-to-local anchor conversion as in Latch, so the hinge pins the exact
             // contact point even on a rotated block.
-            grabbingHand.grabJoint.connectedAnchor = new Vector2(radius * Mathf.Cos(angleToAnchor - wall.transform.eulerAngles.z * (Mathf.PI/ 180f)), radius * Mathf.Sin(angleToAnchor - wall.transform.eulerAngles.z * (Mathf.PI/180f)));
+            grabbingHand.grabJoint.connectedAnchor = new Vector2(radius * Mathf.Cos(angleToAnchor - wall.transform.eulerAngles.z * Mathf.Deg2Rad), radius * Mathf.Sin(angleToAnchor - wall.transform.eulerAngles.z * Mathf.Deg2Rad));
             grabbingHand.grabJoint.enabled = true;
             Debug.Log("Setting connect anchor to " + grabbingHand.grabJoint.connectedAnchor);
         }
@@ -185,10 +185,10 @@ public class Launcher : MonoBehaviour
         {
             g.grabJoint.enabled = false;
             g.grabJoint.connectedBody = null;
-            g.grabJoint.connectedAnchor = new Vector2(0, 0);
+            g.grabJoint.connectedAnchor = Vector2.zero;
             g.grabFixedJoint.enabled = false;
             g.grabFixedJoint.connectedBody = null;
-            g.grabFixedJoint.connectedAnchor = new Vector2(0, 0);
+            g.grabFixedJoint.connectedAnchor = Vector2.zero;
             g.grabbing = false;
             g.grabRadius = g.originalGrabRadius;
         }
@@ -210,10 +210,10 @@ public class Launcher : MonoBehaviour
 
         h.grabJoint.enabled = false;
         h.grabJoint.connectedBody = null;
-        h.grabJoint.connectedAnchor = new Vector2(0, 0);
+        h.grabJoint.connectedAnchor = Vector2.zero;
         h.grabFixedJoint.enabled = false;
         h.grabFixedJoint.connectedBody = null;
-        h.grabFixedJoint.connectedAnchor = new Vector2(0, 0);
+        h.grabFixedJoint.connectedAnchor = Vector2.zero;
         h.grabbing = false;
         h.grabRadius = h.originalGrabRadius;
 
@@ -278,7 +278,7 @@ public class Launcher : MonoBehaviour
                     Debug.Log("Trying secondary grab");
                     Grab(realHand, hand.collidingWall.GetComponent<Rigidbody2D>());
                     Grab(realHand1, hand1.collidingWall.GetComponent<Rigidbody2D>());
-                    GetComponent<Rigidbody2D>().velocity = new Vector2(0, 0);
+                    GetComponent<Rigidbody2D>().velocity = Vector2.zero;
                 }
             }
         }
@@ -330,7 +330,7 @@ public class Launcher : MonoBehaviour
         }
         // direction is in degrees, and the velocity is set outright rather than added. Example:
         // power 1, multiplier 10 and 90 degrees gives (0,10).
-        GetComponent<Rigidbody2D>().velocity = power * powerMultiplier * new Vector2(Mathf.Cos(direction * (Mathf.PI / 180)), Mathf.Sin(direction * (Mathf.PI / 180)));
+        GetComponent<Rigidbody2D>().velocity = power * powerMultiplier * new Vector2(Mathf.Cos(direction * Mathf.Deg2Rad), Mathf.Sin(direction * Mathf.Deg2Rad));
         hitSlider.gameObject.SetActive(false);
         FullUngrab();
         // The start height is recorded after the jump so the next launch can compare against it.

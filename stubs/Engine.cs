@@ -188,7 +188,7 @@ namespace UnityEngine
         public void RotateAround(Vector3 point, Vector3 axis, float angle)
         {
             float turn = angle * axis.z;
-            float radians = turn * Mathf.PI / 180f;
+            float radians = turn * Mathf.Deg2Rad;
             Vector3 offset = worldPosition - point;
             position = point + new Vector3(offset.x * Mathf.Cos(radians) - offset.y * Mathf.Sin(radians), offset.x * Mathf.Sin(radians) + offset.y * Mathf.Cos(radians), offset.z);
             eulerAngles += new Vector3(0f, 0f, turn);

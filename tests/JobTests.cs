@@ -50,7 +50,7 @@ public class JobTests
         Assert.True(Get<HitSlider>("HitSlider").aiming && SaveSystem.fileExists());
         Assert.True(high > rising && power.value < high);
         Run("Fire1");
-        float direction = (90f - 90f * Time.deltaTime) * Mathf.PI / 180f;
+        float direction = (90f - 90f * Time.deltaTime) * Mathf.Deg2Rad;
         Assert.Equal(power.value * 10f * Mathf.Cos(direction), Body.velocity.x, 3);
         Assert.Equal(power.value * 10f * Mathf.Sin(direction), Body.velocity.y, 3);
         Assert.Equal(1, Status.jumps);
