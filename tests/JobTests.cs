@@ -8,8 +8,8 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// One test for each job of JOBS.md, through the example's scenes and typed lines, then the rules
-// the jobs rest on. Each test has its own data folder and a fresh scene.
+// One test for each job the game offers, through the example's scenes and typed lines, then the
+// rules the jobs rest on. Each test has its own data folder and a fresh scene.
 public class JobTests
 {
     public JobTests()
